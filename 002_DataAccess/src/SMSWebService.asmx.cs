@@ -107,6 +107,9 @@ public class SMSWebService : System.Web.Services.WebService
             section.ConnectionStrings.Add(newConnString);
             config.Save(ConfigurationSaveMode.Modified);
         }
+
+        //restart the application, so that the next call reads the new connection string
+        HttpRuntime.UnloadAppDomain();
     }
 
     //gets the database file path
