@@ -41,6 +41,7 @@ public class SiteFixture : IDisposable
         {
             if (i == 120)
             {
+                Dispose();
                 throw new Exception("The site did not start");
             }
             Thread.Sleep(1000);
