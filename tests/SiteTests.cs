@@ -47,21 +47,38 @@ public class SiteTests : IClassFixture<SiteFixture>
         Assert.Contains("Your login attempt was not successful.", page);
     }
 
-    [Fact]
-    public void SendSimpleSMSStoresTheFullPhoneNumber()
+    //calls the service while a table of the database is missing, so that storing fails
+    private JsonElement CallWithoutTable(string table, string method, object parameters)
     {
-        Assert.True(site.Call("SendSimpleSMS", new { sms = new { CountryCode = "48", AreaCode = "012", LocalNumber = "3456789", Text = "Hi", UserID = 1 } }).GetBoolean());
-        Assert.Equal("+48(12)3456789|Hi|1", site.Sql("SELECT usSenderPhone, usSMSText, userID FROM SimpleSMSList ORDER BY ID DESC LIMIT 1"));
+        site.Sql("ALTER TABLE " + table + " RENAME TO Missing");
+        try
+        {
+            return site.Call(method, parameters);
+        }
+        finally
+        {
+            site.Sql("ALTER TABLE Missing RENAME TO " + table);
+        }
     }
 
     [Fact]
-    public void SendGroupSMSStoresTheNextIDAndTheGroupOrMinusOne()
+    public void SendSimpleSMSStoresTheFullPhoneNumberOrReportsFailure()
+    {
+        object sms = new { sms = new { CountryCode = "48", AreaCode = "012", LocalNumber = "3456789", Text = "Hi", UserID = 1 } };
+        Assert.True(site.Call("SendSimpleSMS", sms).GetBoolean());
+        Assert.Equal("+48(12)3456789|Hi|1", site.Sql("SELECT usSenderPhone, usSMSText, userID FROM SimpleSMSList ORDER BY ID DESC LIMIT 1"));
+        Assert.False(CallWithoutTable("SimpleSMSList", "SendSimpleSMS", sms).GetBoolean());
+    }
+
+    [Fact]
+    public void SendGroupSMSStoresTheNextIDAndTheGroupOrReportsFailure()
     {
         int next = int.Parse(site.Sql("SELECT IFNULL(MAX(ID), 0) + 1 FROM GroupSMSList"));
         Assert.True(site.Call("SendGroupSMS", new { sms = new { GroupID = "Friends", Text = "Hello all", UserID = 1 } }).GetBoolean());
-        site.Call("SendGroupSMS", new { sms = new { GroupID = "Nobody", Text = "Lost", UserID = 1 } });
-        Assert.Equal(next + "|Hello all|2|1\n" + (next + 1) + "|Lost|-1|1",
+        Assert.False(site.Call("SendGroupSMS", new { sms = new { GroupID = "Nobody", Text = "Lost", UserID = 1 } }).GetBoolean());
+        Assert.Equal(next + "|Hello all|2|1",
                      site.Sql("SELECT ID, egSMSText, recGroupID, userID FROM GroupSMSList WHERE ID >= " + next + " ORDER BY ID"));
+        Assert.False(CallWithoutTable("GroupSMSList", "SendGroupSMS", new { sms = new { GroupID = "Friends", Text = "Lost", UserID = 1 } }).GetBoolean());
     }
 
     [Fact]

@@ -64,6 +64,7 @@ public class DatabaseOperations
                 catch (OleDbException exception)
                 {
                     command.Transaction.Rollback();
+                    return false;
                 }
                 finally
                 {
@@ -73,6 +74,7 @@ public class DatabaseOperations
         }
         catch (Exception exception)
         {
+            return false;
         }
 
         //no errors
@@ -134,6 +136,13 @@ public class DatabaseOperations
                     reader.Close();
                     command.Parameters.Clear();
 
+                    //no such group -> nothing to send
+                    if (groupID == -1)
+                    {
+                        command.Transaction.Rollback();
+                        return false;
+                    }
+
                     //store sms text, timestamp, and set pereference to the recipient group
                     maxID++;
                     command.CommandText =
@@ -156,6 +165,7 @@ public class DatabaseOperations
                 catch (OleDbException exception)
                 {
                     command.Transaction.Rollback();
+                    return false;
                 }
                 finally
                 {
@@ -165,6 +175,7 @@ public class DatabaseOperations
         }
         catch (Exception exception)
         {
+            return false;
         }
 
         //no errors
