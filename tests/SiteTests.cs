@@ -94,8 +94,13 @@ public class SiteTests : IClassFixture<SiteFixture>
                      "<ul><li><span class=\"file\">Anna Nowak: 012 345-678</span></li></ul>" +
                      "<ul><li><span class=\"file\">Piotr Lis: 600100200</span></li></ul></li>",
                      site.Call("GetAllRecipientsFromGroup", new { name = "Friends" }).GetString());
-        Assert.Equal("<li class=\"closed\"><span class=\"folder\">Nobody</span></li>",
-                     site.Call("GetAllRecipientsFromGroup", new { name = "Nobody" }).GetString());
+        Assert.Equal("<li class=\"closed\"><span class=\"folder\">Tom &amp; Jerry</span></li>",
+                     site.Call("GetAllRecipientsFromGroup", new { name = "Tom & Jerry" }).GetString());
+
+        //names are the fragment's text, not markup
+        site.Sql("INSERT INTO RecipientList VALUES (3, 'Ola & Jan', 'Kot', '700', ''); INSERT INTO RecipientGroupRelations VALUES (1, 3);");
+        Assert.Equal("<li class=\"closed\"><span class=\"folder\">Family</span><ul><li><span class=\"file\">Ola &amp; Jan Kot: 700</span></li></ul></li>",
+                     site.Call("GetAllRecipientsFromGroup", new { name = "Family" }).GetString());
     }
 
     [Fact]

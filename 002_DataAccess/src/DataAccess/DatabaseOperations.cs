@@ -314,10 +314,10 @@ public class DatabaseOperations
             }
             
             //build up html
-            html = "<li class=\"closed\"><span class=\"folder\">" + groupName + "</span>";
+            html = "<li class=\"closed\"><span class=\"folder\">" + WebUtility.HtmlEncode(groupName) + "</span>";
             foreach (string r in recipients)
             {
-                html += "<ul><li><span class=\"file\">" + r + "</span></li></ul>";
+                html += "<ul><li><span class=\"file\">" + WebUtility.HtmlEncode(r) + "</span></li></ul>";
 
             }
             html += "</li>";
