@@ -169,7 +169,7 @@ public class SiteTests : IClassFixture<SiteFixture>
     public void SetDatabaseFilePathTakesEffectAtTheNextCall()
     {
         string first = site.Call("GetDatabaseFilePath", new { }).GetString();
-        string second = site.Root + "/App_Data/second.db";
+        string second = site.Root + "/App_Data/O'Neil.db";
         site.Sql(".read App_Data/schema.sql", second);
         site.Sql("INSERT INTO CountryCodeList VALUES (1, 'France', '33');", second);
         try

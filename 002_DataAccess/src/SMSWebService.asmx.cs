@@ -89,7 +89,7 @@ public class SMSWebService : System.Web.Services.WebService
             if (settings.Name == requestedConnectionStringName)
             {
                 //we found it
-                settings.ConnectionString = String.Format("Provider=Microsoft.Jet.OLEDB.4.0; Data Source='{0}'", databasePath);
+                settings.ConnectionString = String.Format("Provider=Microsoft.Jet.OLEDB.4.0; Data Source='{0}'", databasePath.Replace("'", "''"));
                 config.Save(ConfigurationSaveMode.Modified);
                 valueExists = true;
                 break;
@@ -100,7 +100,7 @@ public class SMSWebService : System.Web.Services.WebService
         if (!valueExists)
         {
             ConnectionStringSettings newConnString = new ConnectionStringSettings(requestedConnectionStringName,
-                String.Format("Provider=Microsoft.Jet.OLEDB.4.0; Data Source='{0}'", databasePath));
+                String.Format("Provider=Microsoft.Jet.OLEDB.4.0; Data Source='{0}'", databasePath.Replace("'", "''")));
 
             //add the value to the configuration file
             ConnectionStringsSection section = config.ConnectionStrings;
@@ -132,7 +132,7 @@ public class SMSWebService : System.Web.Services.WebService
                 if (indexs > -1)
                 {
                     filePath = filePath.Remove(0, indexs + "Data Source=".Length);
-                    filePath = filePath.Replace("'", "");
+                    filePath = new System.Data.Common.DbConnectionStringBuilder() { ConnectionString = "Data Source=" + filePath }["Data Source"].ToString();
                     return filePath;
                 }
             }
