@@ -148,6 +148,9 @@ public class SiteTests : IClassFixture<SiteFixture>
         Assert.Equal(-1, site.Call("IsUserDataCorrect", new { name = "jan", password = "secret" }).GetInt32());
         Assert.Equal("", site.Call("GetUserName", new { userID = 99 }).GetString());
 
+        //no login by GET, which would put the password in the address
+        Assert.False(site.Client.GetAsync(site.ServiceAddress + "/IsUserDataCorrect?name=jan&password=5ebe2294ecd0e0f08eab7690d2a6ee69").Result.IsSuccessStatusCode);
+
         //the same service over SOAP
         StringContent soap = new StringContent(
             "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\">" +

@@ -167,7 +167,7 @@ public class SMSWebService : System.Web.Services.WebService
     }
 
     [WebMethod]
-    [System.Web.Script.Services.ScriptMethod(UseHttpGet = true)]
+    [System.Web.Script.Services.ScriptMethod]
     public int IsUserDataCorrect(string name, string password)
     {
         return dbOperations.IsUserDataCorrect(name, password);
