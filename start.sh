@@ -8,7 +8,7 @@ root=$(cd "$(dirname "$0")" && pwd)
 port=${PORT:-8080}
 fastcgi=${FASTCGI_PORT:-9000}
 cd "$root"
-if [ ! -f bin/SMSService.dll ] || [ -n "$(find 001_part 002_DataAccess stubs -name '*.cs' -newer bin/SMSService.dll)" ]; then
+if [ ! -f bin/SMSService.dll ] || [ -n "$(find *.cs DataAccess stubs -name '*.cs' -newer bin/SMSService.dll)" ]; then
     dotnet build SMSService.csproj
 fi
 [ -f App_Data/SMS_Service.db ] || sqlite3 App_Data/SMS_Service.db < App_Data/schema.sql
@@ -45,5 +45,5 @@ fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:$fastcgi &
 pids=$!
 nginx -p "$run" -e "$run/error.log" -c "$run/nginx.conf" &
 pids="$pids $!"
-echo "SMS Service: http://127.0.0.1:$port/001_part/src/index.aspx and http://127.0.0.1:$port/002_DataAccess/src/SMSWebService.asmx (Ctrl+C stops it)"
+echo "SMS Service: http://127.0.0.1:$port/index.aspx and http://127.0.0.1:$port/SMSWebService.asmx (Ctrl+C stops it)"
 wait

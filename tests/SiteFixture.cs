@@ -26,7 +26,8 @@ public class SiteFixture : IDisposable
         }
         root = Directory.CreateTempSubdirectory("sms-site").FullName;
         Run(checkout, "cp", "-a", "--parents", "bin", "web.config", "start.sh", "SMSService.csproj",
-            "001_part", "002_DataAccess", "stubs", "App_Data/schema.sql", root);
+            "index.aspx", "index.aspx.cs", "index.aspx.designer.cs",
+            "SMSWebService.asmx", "SMSWebService.asmx.cs", "DataAccess", "stubs", "App_Data/schema.sql", root);
 
         int port = FreePort();
         address = "http://127.0.0.1:" + port;
@@ -66,12 +67,12 @@ public class SiteFixture : IDisposable
 
     public string PageAddress
     {
-        get { return address + "/001_part/src/index.aspx"; }
+        get { return address + "/index.aspx"; }
     }
 
     public string ServiceAddress
     {
-        get { return address + "/002_DataAccess/src/SMSWebService.asmx"; }
+        get { return address + "/SMSWebService.asmx"; }
     }
 
     //calls a method of the service with JSON, answers its "d"
