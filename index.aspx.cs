@@ -52,8 +52,7 @@ public partial class index : System.Web.UI.Page
         byte[] data = hasher.ComputeHash(b);
 
         string str = BitConverter.ToString(data);
-        string hashertPlus = "";
 
-        return System.Text.RegularExpressions.Regex.Replace(str, "-", hashertPlus).ToLower();
+        return System.Text.RegularExpressions.Regex.Replace(str, "-", String.Empty).ToLower();
     }
 }
