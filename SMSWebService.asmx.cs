@@ -128,10 +128,10 @@ public class SMSWebService : System.Web.Services.WebService
             {
                 //return the file path
                 string filePath = settings.ConnectionString;
-                int indexs = filePath.IndexOf("Data Source=");
-                if (indexs > -1)
+                int index = filePath.IndexOf("Data Source=");
+                if (index > -1)
                 {
-                    filePath = filePath.Remove(0, indexs + "Data Source=".Length);
+                    filePath = filePath.Remove(0, index + "Data Source=".Length);
                     filePath = new System.Data.Common.DbConnectionStringBuilder() { ConnectionString = "Data Source=" + filePath }["Data Source"].ToString();
                     return filePath;
                 }
